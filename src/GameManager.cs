@@ -5,7 +5,7 @@ public class GameManager : MonoBehaviour
 {
     public MonoPull pull;
 
-    public TaskController taskController;
+    public MissionManager taskController;
 
     public Transform player;
 
