@@ -135,8 +135,8 @@ public class BotController : MonoBehaviour
             {
                 if (Vector3.SqrMagnitude(objects_spawned[i].position - player.position) > destroy_radius_sqr && !objects_spawned[i].NPC.dontDestroy)
                     ReturnInPull(objects_spawned[i]);
-
-                i++;
+                else
+                    i++;
             }
 
             if (objects_spawned.Count < max_objects)

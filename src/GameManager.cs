@@ -7,6 +7,10 @@ public class GameManager : MonoBehaviour
 
     public MissionManager taskController;
 
+    public BotController botController;
+
+    public PoliceManager policeManager;
+
     public Transform player;
 
     void Start()
@@ -18,6 +22,10 @@ public class GameManager : MonoBehaviour
         Managers.Pause.Play();
 
         taskController.Init();
+
+        // The saved level is loaded by now.
+        botController.Init();
+        policeManager.EnablePolice(DataContainer.Data.LevelCurrent);
     }
 
     public void Restart()
@@ -58,6 +66,6 @@ public class GameManager : MonoBehaviour
 
     public void GameOver()
     {
-
+        Managers.Interface.FailPanel();
     }
 }
