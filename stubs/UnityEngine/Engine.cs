@@ -129,8 +129,9 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            var waking = value && !active;
             active = value;
-            if (value) Engine.Wake();
+            if (waking) Engine.Wake();
         }
 
         public T AddComponent<T>() where T : Component, new()
