@@ -40,8 +40,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 3 becomes 4 with LevelMax 4; 15 wraps to 1 with LevelMax unchanged. Progress is saved before
-    /// the load so the new scene reads it.
+    /// 3 becomes 4 with LevelMax at least 4, so replaying a level keeps a higher LevelMax; 15 wraps
+    /// to 1 with LevelMax unchanged. Progress is saved before the load so the new scene reads it.
     /// </summary>
     public void MoveNextLevel()
     {
@@ -52,7 +52,7 @@ public class GameManager : MonoBehaviour
         {
             DataContainer.Data.LevelCurrent++;
 
-            DataContainer.Data.LevelMax = DataContainer.Data.LevelCurrent;
+            DataContainer.Data.LevelMax = Mathf.Max(DataContainer.Data.LevelMax, DataContainer.Data.LevelCurrent);
         }
         else
         {

@@ -69,6 +69,7 @@ public class PlayerController : MonoBehaviour
             walk = false;
             idle = true;
             playerState = PlayerState.Idle;
+            movement = Vector3.zero;
         }
 
         if (h != 0)

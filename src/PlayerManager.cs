@@ -37,17 +37,17 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// _delta is signed. PLAYER_DIED is broadcast only on a call made when health is already at or
-    /// below 0. The call that drops it there just updates the bar.
+    /// _delta is signed. Health stops at 0. PLAYER_DIED is broadcast by the call that drops it
+    /// there and by any call made once it is there.
     /// </summary>
     public void ChangeHealth(float _delta)
     {
         if (health > 0)
         {
-            health += _delta;
+            health = Mathf.Max(health + _delta, 0f);
             UpdateHealth();
         }
-        else
+        if (health <= 0)
         {
             Messenger.Broadcast("PLAYER_DIED");
         }

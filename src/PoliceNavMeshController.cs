@@ -54,14 +54,14 @@ public class PoliceNavMeshController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Searches from radius 100, growing by 10 per pass, until a Node is found. The closest Node
-    /// within the sphere wins.
+    /// Searches from radius 100, growing by 10 per pass, until a Node is found, however far. The
+    /// closest Node within the sphere wins.
     /// </summary>
     GameObject FindNode()
     {
         float radius = 100f;
         GameObject targetNode = null;
-        float currentDistance = radius;
+        float currentDistance = float.MaxValue;
         do
         {
             Collider[] ownWaypoints = Physics.OverlapSphere(this.transform.position, radius);

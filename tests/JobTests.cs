@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -110,10 +111,12 @@ public class JobTests : Play
         var agent = police.GetComponent<NavMeshAgent>();
         Act("stick 0 1", "run 1", "stick 0 0", "click TakeCar", "run 2");
         Assert.InRange(Vector3.Distance(police.transform.position, Managers.Game.player.position), 0f, 1f);
-        Act("click TakeCar", "run 0.1");
+        // No Node within 100 units: the search must still end.
+        police.transform.position = new Vector3(0f, 1f, 150f);
+        Assert.True(Task.Run(() => Act("click TakeCar", "run 0.1")).Wait(10000));
         Assert.Equal(5f, agent.speed);
         var node = NodeAt(agent.destination);
-        Act("run 11");
+        Act("run 25");
         Assert.Same(node.possibleNodes[0], NodeAt(agent.destination).gameObject);
     }
 
@@ -157,14 +160,13 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void HealthShrinksTheBarAndOnlyAHitTakenAtZeroShowsTheFailPanel()
+    public void HealthShrinksTheBarAndAHitToZeroShowsTheFailPanel()
     {
         Act("hit 40");
         Assert.Contains("health bar x 0.6\n", Act("show"));
-        Act("hit 60");
-        Assert.False(UI.failPanel.activeSelf);
-        Act("hit 1");
+        Act("hit 70");
         Assert.True(UI.failPanel.activeSelf);
+        Assert.Contains("health bar x 0\n", Act("show"));
     }
 
     [Fact]

@@ -18,6 +18,8 @@ public class RuleTests : Play
         Assert.Equal(1, PlayerPrefs.GetInt("LevelCurrent"));
         Assert.Equal(15, PlayerPrefs.GetInt("LevelMaxOpen"));
         Assert.Equal(new[] { "Mission1" }, ActiveMissions);
+        Act("win", "click NextLevel", "run 0.1");
+        Assert.Equal(15, PlayerPrefs.GetInt("LevelMaxOpen"));
     }
 
     [Fact]

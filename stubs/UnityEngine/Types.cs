@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's value types and small services (not Unity's code): vectors, Random, Debug,
+// Stand-in for the Unity engine's value types and small services (not Unity's code): vectors, Mathf, Random, Debug,
 // PlayerPrefs kept in a file of the working folder, Animator and AudioSource that only hold their state.
 using System;
 using System.Collections.Generic;
@@ -72,6 +72,12 @@ namespace UnityEngine
                 return v;
             }
         }
+    }
+
+    public static class Mathf
+    {
+        public static float Max(float a, float b) => Math.Max(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Debug
