@@ -46,12 +46,12 @@ public class MissionManager : MonoBehaviour
 
     void TurnOnObjects(int mission)
     {
-        if (objectsInMission[(mission - 1)] == null)
+        if (objectsInMission[mission - 1] == null)
         {
             Debug.Log("There is no objects in mission");
             return;
         }
 
-        objectsInMission[(mission - 1)].SetActive(true);
+        objectsInMission[mission - 1].SetActive(true);
     }
 }

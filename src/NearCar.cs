@@ -20,7 +20,7 @@ public class NearCar : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             // The take-car prompt is hidden only while on foot.
-            if((int)Managers.Player.status==(int)PlayerManager.playerState.outCar)
+            if(Managers.Player.status==PlayerManager.playerState.outCar)
             {
                 Messenger.Broadcast("CAR_CANNOT_BE_HIJACKED");
             }

@@ -90,7 +90,7 @@ public class PoliceNavMeshController : MonoBehaviour {
     {
         if(other.CompareTag("Node"))
         {
-            if((int)Managers.Player.status==(int)PlayerManager.playerState.outCar)
+            if(Managers.Player.status==PlayerManager.playerState.outCar)
             {
                 Waypoint waypoint = other.GetComponent<Waypoint>();
                 navAgent.SetDestination(waypoint.possibleNodes[0].transform.position);

@@ -231,8 +231,8 @@ public class UIController : MonoBehaviour
     /// </summary>
     void CheckSyncOfGasBrake()
     {
-        gas.GetComponent<Image>().enabled = dGearBox.activeSelf ? true : false;
-        brake.GetComponent<Image>().enabled = rGearBox.activeSelf ? true : false;
+        gas.GetComponent<Image>().enabled = dGearBox.activeSelf;
+        brake.GetComponent<Image>().enabled = rGearBox.activeSelf;
     }
 
     /// <summary>
