@@ -271,7 +271,7 @@ public class BotController : MonoBehaviour
 
             // Starts 1000 above the player and reaches 1500, so ground up to 500 below the player
             // is found.
-            Vector3 origin = new Vector3(vector.x, 1000f, vector.y) + player.position;
+            Vector3 origin = new Vector3(vector.x, _aux_height, vector.y) + player.position;
             Ray ray = new Ray(origin, -Vector3.up);
             Physics.Raycast(ray, out hit, 1500f, layer_mask);
             
