@@ -247,19 +247,19 @@ public class BotController : MonoBehaviour
     Vector3 GetRndSpawnPosition(out bool error)
     {
         error = false;
-        Vector2 vector = new Vector2();
-        bool flag1 = false;
-        bool flag2 = false;
+        Vector2 offset = new Vector2();
+        bool inRing = false;
+        bool allowedGround = false;
         RaycastHit hit = new RaycastHit();
 
         int count = 100;
-        while (!flag2)
+        while (!allowedGround)
         {
-            while (!flag1)
+            while (!inRing)
             {
-                vector = Random.insideUnitCircle * max_spawn_radius;
+                offset = Random.insideUnitCircle * max_spawn_radius;
                 // Compares squares: min 30 rejects points with x² + y² ≤ 900.
-                flag1 = vector.x * vector.x + vector.y * vector.y > min_spawn_radius * min_spawn_radius;
+                inRing = offset.x * offset.x + offset.y * offset.y > min_spawn_radius * min_spawn_radius;
                 count--;
                 if (count <= 0)
                 {
@@ -271,12 +271,12 @@ public class BotController : MonoBehaviour
 
             // Starts 1000 above the player and reaches 1500, so ground up to 500 below the player
             // is found.
-            Vector3 origin = new Vector3(vector.x, _aux_height, vector.y) + player.position;
+            Vector3 origin = new Vector3(offset.x, _aux_height, offset.y) + player.position;
             Ray ray = new Ray(origin, -Vector3.up);
             Physics.Raycast(ray, out hit, 1500f, layer_mask);
             
-            flag2 = AllowedSetOfBots(hit);
-            flag1 = false;
+            allowedGround = AllowedSetOfBots(hit);
+            inRing = false;
         }
 
         return hit.point;

@@ -32,15 +32,15 @@ public class MissionManager : MonoBehaviour
 
     void TurnOffObjects()
     {
-        foreach (GameObject gameObject in objectsInMission)
+        foreach (GameObject missionObject in objectsInMission)
         {
-            if(gameObject == null)
+            if(missionObject == null)
             {
                 Debug.Log("There is no objects in mission:");
                 continue;
             }
 
-            gameObject.SetActive(false);
+            missionObject.SetActive(false);
         }
     }
 

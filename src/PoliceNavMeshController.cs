@@ -64,16 +64,16 @@ public class PoliceNavMeshController : MonoBehaviour {
         float currentDistance = float.MaxValue;
         do
         {
-            Collider[] ownWaypoints = Physics.OverlapSphere(this.transform.position, radius);
-            for (int i = 0; i < ownWaypoints.Length; i++)
+            Collider[] colliders = Physics.OverlapSphere(this.transform.position, radius);
+            for (int i = 0; i < colliders.Length; i++)
             {
                
-                if (ownWaypoints[i].CompareTag("Node"))
+                if (colliders[i].CompareTag("Node"))
                 {
-                    if (Vector3.Distance(this.transform.position, ownWaypoints[i].gameObject.transform.position) < currentDistance)
+                    if (Vector3.Distance(this.transform.position, colliders[i].gameObject.transform.position) < currentDistance)
                     {
-                        targetNode = ownWaypoints[i].gameObject;
-                        currentDistance = Vector3.Distance(this.transform.position, ownWaypoints[i].gameObject.transform.position);
+                        targetNode = colliders[i].gameObject;
+                        currentDistance = Vector3.Distance(this.transform.position, colliders[i].gameObject.transform.position);
                     }
                 }
             }

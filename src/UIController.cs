@@ -33,7 +33,7 @@ public class UIController : MonoBehaviour
 
     private List<GameObject> partsOfInterface;
 
-    private float health;
+    private float fullHealthScale;
     private Text timerText;
 
     void Awake()
@@ -51,7 +51,7 @@ public class UIController : MonoBehaviour
 
         // The inspector x scale of the bar is its full-health width. UpdateCurrentHealth scales
         // relative to it.
-        health = currentHealth.rectTransform.localScale.x;
+        fullHealthScale = currentHealth.rectTransform.localScale.x;
 
         partsOfInterface = new List<GameObject>();
         AddInterfaceParts();
@@ -86,7 +86,7 @@ public class UIController : MonoBehaviour
     /// Toggles Image, Text and RawImage components instead of deactivating objects, so each part
     /// keeps its active state. Inactive parts and inactive children are left untouched.
     /// </summary>
-    void ChangeInterface(bool param)
+    void ChangeInterface(bool visible)
     {
         foreach(GameObject part in partsOfInterface)
         {
@@ -97,7 +97,7 @@ public class UIController : MonoBehaviour
                 {
                     foreach(Image image in images)
                     {
-                        image.enabled = param;
+                        image.enabled = visible;
                     }
                 }
 
@@ -106,7 +106,7 @@ public class UIController : MonoBehaviour
                 {
                     foreach(Text text in texts)
                     {
-                        text.enabled = param;
+                        text.enabled = visible;
                     }
                 }
 
@@ -115,7 +115,7 @@ public class UIController : MonoBehaviour
                 {
                     foreach(RawImage rawImage in rawImages)
                     {
-                        rawImage.enabled = param;
+                        rawImage.enabled = visible;
                     }
                 }
             }
@@ -123,7 +123,7 @@ public class UIController : MonoBehaviour
 
         // Enabling every image would show both gas and brake, so they are re-derived from gear
         // state.
-        if (param)
+        if (visible)
         {
             CheckSyncOfGasBrake();
         }
@@ -197,7 +197,7 @@ public class UIController : MonoBehaviour
     public void UpdateCurrentHealth(float _currHealth)
     {
         // For example, base scale 1.2 at health 50 gives x = 0.6.
-        currentHealth.rectTransform.localScale = new Vector3((_currHealth/100f)* health, currentHealth.rectTransform.localScale.y, currentHealth.rectTransform.localScale.z);
+        currentHealth.rectTransform.localScale = new Vector3((_currHealth/100f)* fullHealthScale, currentHealth.rectTransform.localScale.y, currentHealth.rectTransform.localScale.z);
     }
 
     /// <summary>
