@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, each on a path that no job test takes.
+/// The rules that play rests on, each on a path that no GameTests test takes.
 /// </summary>
 public class RuleTests : Play
 {

@@ -29,7 +29,7 @@ public abstract class Play
     protected static Waypoint NodeAt(Vector3 at) => Object.FindObjectsOfType<Waypoint>().SingleOrDefault(w => Vector3.Distance(w.transform.position, at) < 0.01f);
 }
 
-public class JobTests : Play
+public class GameTests : Play
 {
     [Fact]
     public void LevelStartShowsAnAdRunsTimeAndStartsTheSavedLevelsMissionTrafficAndPolice()
